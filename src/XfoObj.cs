@@ -30,6 +30,23 @@ namespace XfoDotNetCtl
             ms.Close();
         }
 
+        // Render(OutputStream, Device)
+        public void Render(Stream outStream, String outDevice)
+        {
+            // Renders the document set in XmlDomDocument, with XmlDomStylesheet when one is set;
+            // with none, the document's own stylesheet is used or the document is taken as FO.
+            XslTransform xslt = null;
+            if (!isNull(m_xmlDomStylesheet))
+            {
+                xslt = new XslTransform();
+                xslt.Load(m_xmlDomStylesheet, null, null);
+            }
+            MemoryStream ms = newMemoryStream();
+            xslTransform(m_xmlDomDocument, xslt, ms);
+            Render((Stream)ms, outStream, outDevice);
+            ms.Close();
+        }
+
         private void xslTransform(XPathDocument xPathDoc, XslTransform xslt, Stream foStream)
         {
             xslt.Transform(xPathDoc, null, foStream, null);
