@@ -93,7 +93,7 @@ namespace XfoDotNetCtl
             // After disposal the pointer is zeroed, so every property and method on this object
             // afterwards passes a null interface pointer.
             XfoIfObject.ro(m_pIfObj);
-            m_pIfObj = (XfoIfObject*)0;
+            m_pIfObj = null;
         }
 
         // for compatibility with legacy code
@@ -967,9 +967,9 @@ namespace XfoDotNetCtl
             // handed to the stream overload of Render, so the whole result must fit in memory.
             MemoryStream ms = new MemoryStream();
             xslTransform(xPathXsltDoc, xslt, ms);
-            // The cast picks the Stream overload; ms is a MemoryStream and not an XmlDocument or
-            // XmlTextReader, so this does not call back into these overloads.
-            Render((Stream)ms, outStream, outDevice);
+            // ms is a MemoryStream and not an XmlDocument or XmlTextReader, so this calls the
+            // Stream overload and not back into these overloads.
+            Render(ms, outStream, outDevice);
             // The buffer is closed only after rendering returns; if Render throws, it is left for
             // the garbage collector.
             ms.Close();
@@ -987,7 +987,7 @@ namespace XfoDotNetCtl
             // Save leaves the position at the end of the buffer; rewinding is needed or the
             // renderer would read an empty document.
             ms.Position = 0;
-            Render((Stream)ms, outStream, outDevice);
+            Render(ms, outStream, outDevice);
             ms.Close();
         }
 
@@ -1000,12 +1000,12 @@ namespace XfoDotNetCtl
             XmlTextWriter xw = new XmlTextWriter(ms, null);
             // The true argument copies default attributes from the DTD or schema into the output;
             // the reader is advanced past the node it copies.
-            xw.WriteNode((XmlReader)reader, true);
+            xw.WriteNode(reader, true);
             // The writer buffers its output, so it must be flushed before the stream is rewound,
             // or the renderer sees a truncated document.
             xw.Flush();
             ms.Position = 0;
-            Render((Stream)ms, outStream, outDevice);
+            Render(ms, outStream, outDevice);
             ms.Close();
             // The writer is closed after rendering because closing it also closes ms; closing it
             // earlier would hand Render a closed stream.

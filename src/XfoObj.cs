@@ -43,7 +43,7 @@ namespace XfoDotNetCtl
             }
             MemoryStream ms = newMemoryStream();
             xslTransform(m_xmlDomDocument, xslt, ms);
-            Render((Stream)ms, outStream, outDevice);
+            Render(ms, outStream, outDevice);
             ms.Close();
         }
 
