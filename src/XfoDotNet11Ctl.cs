@@ -961,12 +961,12 @@ namespace XfoDotNetCtl
             xtr.Close();
             // Unlike the stylesheet, the input stream is not rewound, so it is read from its
             // current position onward.
-            XPathDocument xPathXsltDoc = new XPathDocument(xmlStream);
+            XPathDocument xPathDoc = new XPathDocument(xmlStream);
 
             // The formatting objects produced by the transform are collected in memory and then
             // handed to the stream overload of Render, so the whole result must fit in memory.
             MemoryStream ms = new MemoryStream();
-            xslTransform(xPathXsltDoc, xslt, ms);
+            xslTransform(xPathDoc, xslt, ms);
             // ms is a MemoryStream and not an XmlDocument or XmlTextReader, so this calls the
             // Stream overload and not back into these overloads.
             Render(ms, outStream, outDevice);
