@@ -1138,20 +1138,18 @@ namespace XfoDotNetCtl
         private void copyStream(Stream dstStream, Stream srcStream)
         {
             int size;
-            // Initialize does nothing on a byte array, whose elements are already zero; the buffer
-            // size only limits how much each Read returns.
+            // The buffer size only limits how much each Read returns.
             byte[] buf = new byte[4096];
-            buf.Initialize();
 
             // The source is rewound, so the entire source is copied no matter where its position
             // was; a source that cannot seek throws here. The destination is written from its
             // current position.
             srcStream.Position = 0;
             //Copy srcStream to dstStream until srcStream.EOF
-            if((size = srcStream.Read(buf, 0, 4096)) > 0 ){
+            if((size = srcStream.Read(buf, 0, buf.Length)) > 0 ){
                 do{
                     dstStream.Write(buf, 0, size);
-                }while((size = srcStream.Read(buf, 0, 4096))>0);
+                }while((size = srcStream.Read(buf, 0, buf.Length))>0);
             }
         }
 
