@@ -1100,7 +1100,6 @@ namespace XfoDotNetCtl
         [return: MarshalAs(UnmanagedType.U1)]
         private bool parseXmlisFo(XmlDocument xmlDom)
         {
-            bool isFo;
             // DocumentElement is null for a document with no root element, and the member access
             // below then throws NullReferenceException.
             XmlElement foElement = xmlDom.DocumentElement;
@@ -1111,14 +1110,8 @@ namespace XfoDotNetCtl
             // name match exactly; the prefix does not matter, so fo:root and any other prefix
             // bound to this namespace are both accepted. CompareTo is culture-sensitive, but for
             // these fixed ASCII strings a result of zero means equal.
-            if (foElement.NamespaceURI.CompareTo(TARGET_NS) == 0 &&
-                foElement.LocalName.CompareTo(TARGET_TOP) == 0)
-            {
-                isFo = true;
-            }else{
-                isFo = false;
-            }
-            return isFo;
+            return foElement.NamespaceURI.CompareTo(TARGET_NS) == 0 &&
+                foElement.LocalName.CompareTo(TARGET_TOP) == 0;
         }
 
         private unsafe string ptrToString(sbyte* szStr)
